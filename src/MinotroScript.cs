@@ -73,17 +73,18 @@ public class MinotroScript : MonoBehaviour
         DownArr = Config.DownArr;
         up = UpArr[PlayerNumber];
         down = DownArr[PlayerNumber];
+        PlayerPrefs.SetInt(DeadCode + (PlayerNumber + 1), 0);
         // Sistema para designar el número de muertes
-        if (PlayerPrefs.GetInt(playArr[0]) == 1)
+        if (PlayerPrefs.GetInt(playArr[3]) == 1)
         {
             PlayerPrefs.SetInt(DeadCode, 1);
-        if (PlayerPrefs.GetInt(playArr[1]) == 1)
+        if (PlayerPrefs.GetInt(playArr[2]) == 1)
             {
                 PlayerPrefs.SetInt(DeadCode, 2);
-            if (PlayerPrefs.GetInt(playArr[2]) == 1)
+            if (PlayerPrefs.GetInt(playArr[1]) == 1)
                 {
                     PlayerPrefs.SetInt(DeadCode, 3);
-                    if (PlayerPrefs.GetInt(playArr[3]) == 1)
+                    if (PlayerPrefs.GetInt(playArr[0]) == 1)
                     {
                         PlayerPrefs.SetInt(DeadCode, 4);
                     }
@@ -280,6 +281,7 @@ public class MinotroScript : MonoBehaviour
 
 
                 PlayerPrefs.SetInt(DeadCode, PlayerPrefs.GetInt(DeadCode) + 1);
+                PlayerPrefs.SetInt(DeadCode + (PlayerNumber + 1), 1);
 
 
                 Destroy(this.gameObject);
