@@ -104,7 +104,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            foreach (var component in Live())
+            foreach (var component in Live<Component>())
                 if (!component.started)
                 {
                     component.started = true;
@@ -114,10 +114,10 @@ namespace UnityEngine
             time += step;
             for (fixedTime += step; fixedTime >= 0.02; fixedTime -= 0.02)
             {
-                foreach (var component in Live()) if (component.started) Call(component, "FixedUpdate");
+                foreach (var component in Live<Component>()) if (component.started) Call(component, "FixedUpdate");
                 Physics2D.Step(0.02f);
             }
-            foreach (var component in Live()) if (component.started) Call(component, "Update");
+            foreach (var component in Live<Component>()) if (component.started) Call(component, "Update");
             foreach (var routine in routines.ToList())
                 if (!routine.owner.gameObject.alive) routines.Remove(routine);
                 else if (time >= routine.at)
@@ -139,7 +139,7 @@ namespace UnityEngine
             next = null;
         }
 
-        static List<Component> Live() => objects.Where(o => o.alive).SelectMany(o => o.components).ToList();
+        internal static List<T> Live<T>() => Objects.SelectMany(o => o.components).OfType<T>().ToList();
 
         internal static MethodInfo Method(Type type, string name) =>
             type.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);

@@ -70,12 +70,10 @@ namespace UnityEngine
         const float Gravity = -9.81f;
         static HashSet<(Collider2D, Collider2D)> touching = new();
 
-        static List<T> Live<T>() => Host.objects.Where(o => o.alive).SelectMany(o => o.components).OfType<T>().ToList();
-
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             var hit = new RaycastHit2D();
-            foreach (var collider in Live<Collider2D>())
+            foreach (var collider in Host.Live<Collider2D>())
             {
                 if ((layerMask & 1 << collider.gameObject.layer) == 0) continue;
                 var b = collider.bounds;
@@ -105,8 +103,8 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            var colliders = Live<Collider2D>();
-            foreach (var body in Live<Rigidbody2D>())
+            var colliders = Host.Live<Collider2D>();
+            foreach (var body in Host.Live<Rigidbody2D>())
             {
                 if (body.isKinematic)
                 {
