@@ -192,7 +192,7 @@ public static class Scenes
         for (int i = 0; i < 4; i++) Card(i, false);
         for (int layer = 1; layer <= 5; layer++)
         {
-            var background = Obj("Background" + layer).AddComponent<BackgroungParallax>();
+            var background = Obj("Background" + layer).AddComponent<BackgroundParallax>();
             (background.posicion, background.TopMargin, background.DownMargin) = (layer, 10, -10);
         }
     }

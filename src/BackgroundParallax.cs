@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class BackgroungParallax : MonoBehaviour
+public class BackgroundParallax : MonoBehaviour
 {
     float velocity;
 

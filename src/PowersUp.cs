@@ -11,7 +11,7 @@ public class PowersUp : MonoBehaviour
     {
         rb2D = GetComponent<Rigidbody2D>();
     }
-    void Update()
+    void FixedUpdate()
     {
         speed = PlataformSpawner.speed; ;
         rb2D.MovePosition(new Vector2(rb2D.position.x, rb2D.position.y - speed));

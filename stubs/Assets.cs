@@ -11,18 +11,20 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new();
+        internal static readonly HashSet<KeyCode> pressed = new();
         static readonly Dictionary<string, (KeyCode negative, KeyCode positive)> axes = new();
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKey(string name) => GetKey(Enum.Parse<KeyCode>(name, true));
+        public static bool GetKeyDown(string name) => pressed.Contains(Enum.Parse<KeyCode>(name, true));
         public static float GetAxis(string axisName) =>
             (GetKey(axes[axisName].positive) ? 1 : 0) - (GetKey(axes[axisName].negative) ? 1 : 0);
 
         /// <summary>The host holds a key down, or lets it go.</summary>
         public static void Hold(KeyCode key, bool down)
         {
-            if (down) held.Add(key);
-            else held.Remove(key);
+            if (down && held.Add(key)) pressed.Add(key);
+            else if (!down) held.Remove(key);
         }
 
         /// <summary>The host's input settings: the two keys that drive an axis.</summary>

@@ -118,6 +118,7 @@ namespace UnityEngine
                 Physics2D.Step(0.02f);
             }
             foreach (var component in Live<Component>()) if (component.started) Call(component, "Update");
+            Input.pressed.Clear();
             foreach (var routine in routines.ToList())
                 if (!routine.owner.gameObject.alive) routines.Remove(routine);
                 else if (time >= routine.at)

@@ -65,6 +65,8 @@ public class GameTests
         Do("press escape", "wait 1", "release escape", "wait 1");
         Assert.Equal("Game", Host.Scene);
         Assert.NotNull(Find("ExitPanel"));
+        Do("press escape", "wait 2", "release escape", "wait 1");
+        Assert.Null(Find("ExitPanel"));
     }
 
     [Fact]
@@ -192,6 +194,12 @@ public class GameTests
         Assert.All(powerUps, at => Assert.Contains(platforms, p => p.x == at.x && at.y == 8));
         Assert.InRange(lowest, -6, -5.95);
         Assert.DoesNotContain(seen.Keys.First(), Host.Objects);
+
+        Time.timeScale = 3; // as the score speeds the game up
+        var platform = UnityEngine.Object.Instantiate(Spawner().Plataforms[0], new Vector2(10, 7), default);
+        var powerUp = UnityEngine.Object.Instantiate(Spawner().PowerUps[0], new Vector2(10, 8), default);
+        Do("wait 30");
+        Assert.Equal(1, powerUp.transform.position.y - platform.transform.position.y, 3);
     }
 
     [Fact]

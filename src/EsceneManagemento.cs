@@ -35,7 +35,7 @@ public class EsceneManagemento : MonoBehaviour
 
         if (escToExitGame)
         {
-            if (Input.GetKey("escape"))
+            if (Input.GetKeyDown("escape"))
             {
                 ExitCanvas();
             }
