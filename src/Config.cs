@@ -8,7 +8,7 @@ public class Config : MonoBehaviour
     public GameObject PostPObject;
     public Sprite On;
     public Sprite Off;
-    string PPPF = "PostProcessingTrigger";
+    string postProcessPref = "PostProcessingTrigger";
     public bool ConfigMode;
     public bool GameMode;
 
@@ -38,7 +38,7 @@ public class Config : MonoBehaviour
         PlayerInTheCard.animations = animationsInput;
         start = true;
 
-        if (PlayerPrefs.GetInt(PPPF) == 0 ) 
+        if (PlayerPrefs.GetInt(postProcessPref) == 0 ) 
         {
             if (ConfigMode) PostPButton.GetComponent<Image>().sprite = Off;
             else if (GameMode) PostPObject.SetActive(false);
@@ -71,13 +71,13 @@ public class Config : MonoBehaviour
 
     public void ToggleFX()
     {
-        if (PlayerPrefs.GetInt(PPPF) == 0)
+        if (PlayerPrefs.GetInt(postProcessPref) == 0)
         {
-            PlayerPrefs.SetInt(PPPF, 1);
+            PlayerPrefs.SetInt(postProcessPref, 1);
             PostPButton.GetComponent<Image>().sprite = On;
         } else
         {
-            PlayerPrefs.SetInt(PPPF, 0);
+            PlayerPrefs.SetInt(postProcessPref, 0);
             PostPButton.GetComponent<Image>().sprite = Off;
         }
     }
