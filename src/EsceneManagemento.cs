@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 
 public class EsceneManagemento : MonoBehaviour
 {
-    bool Combinator = true;
+    bool exitCanvasHidden = true;
     public string Play;
     public string Options;
     public string Menu;
@@ -85,15 +85,15 @@ public class EsceneManagemento : MonoBehaviour
     public void ExitCanvas()
     {
 
-        if (Combinator)
+        if (exitCanvasHidden)
         {
             canvasExit.SetActive(true);
-            Combinator = false;
+            exitCanvasHidden = false;
         }
         else
         {
             canvasExit.SetActive(false);
-            Combinator = true;
+            exitCanvasHidden = true;
         }
 
     }
