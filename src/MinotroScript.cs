@@ -45,14 +45,14 @@ public class MinotroScript : MonoBehaviour
 
     [Header("Saltos :")]
     public int doubleJumps;
-    int tempJumps;
+    int jumpsLeft;
 
     int colorPP;
     int animationPP; 
     bool canjump = true;
     bool revive;
     WaitForSeconds JumpDelay = new WaitForSeconds(.4f);
-    string status;
+    string platformDirection;
     public float moveSpeedOnPlatform;
     public bool SecondHeart;
     public bool Heart = true;
@@ -104,7 +104,7 @@ public class MinotroScript : MonoBehaviour
 
         anim = GetComponent<Animator>();
 
-        tempJumps = doubleJumps;
+        jumpsLeft = doubleJumps;
 
         colorPP = PlayerPrefs.GetInt(colorArr[PlayerNumber]);
 
@@ -188,13 +188,13 @@ public class MinotroScript : MonoBehaviour
         
         if (Input.GetKey(up) && IsGrounded())
         {
-            tempJumps = doubleJumps;
+            jumpsLeft = doubleJumps;
             canjump = false;
             StartCoroutine("Jump");
         }
-        else if (Input.GetKey(up) && tempJumps > 0 && canjump)
+        else if (Input.GetKey(up) && jumpsLeft > 0 && canjump)
         {
-            tempJumps--;
+            jumpsLeft--;
             canjump = false;
             StartCoroutine("Jump");
         }
@@ -203,8 +203,8 @@ public class MinotroScript : MonoBehaviour
 
         if (IsMoved())
         {
-            Debug.Log(status);
-            if (status == "Left")
+            Debug.Log(platformDirection);
+            if (platformDirection == "Left")
             {
 
                 rb2D.AddForce(new Vector2(-moveSpeedOnPlatform,0));
@@ -231,7 +231,7 @@ public class MinotroScript : MonoBehaviour
         RaycastHit2D myRayCast = Physics2D.Raycast(transform.position, Vector2.down, cc2D.bounds.extents.y + extraHeight, MovementPlatform);
         if(myRayCast.collider != null) 
         {
-            status = myRayCast.collider.gameObject.tag;
+            platformDirection = myRayCast.collider.gameObject.tag;
         }
         return myRayCast.collider != null;
     }
@@ -292,7 +292,7 @@ public class MinotroScript : MonoBehaviour
         if(collision.CompareTag("JumpPorwerUp"))
         {
             doubleJumps ++;
-            tempJumps = doubleJumps;
+            jumpsLeft = doubleJumps;
         }
 
         if(collision.CompareTag("HearthPowerUp"))
