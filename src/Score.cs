@@ -13,8 +13,8 @@ public class Score : MonoBehaviour
     public float DifficultValue;
     string DificultyMultiplierPref = "Difficult";
     public float DificultyMultiplier;
-    WaitForSeconds timeSpeed = new WaitForSeconds(1);
-    bool state = true;
+    WaitForSeconds pointDelay = new WaitForSeconds(1);
+    bool canScore = true;
     public bool deadCounter;
     string DeadScene = "DeadScene";
     string DeadCode = "dead";
@@ -46,15 +46,15 @@ public class Score : MonoBehaviour
     private void FixedUpdate()
     {
         ScoreTxt.text = score.ToString();
-        if(state) StartCoroutine("enumerator");
-        state = false;
+        if(canScore) StartCoroutine("AddPoint");
+        canScore = false;
     }
 
-    IEnumerator enumerator()
+    IEnumerator AddPoint()
     {
-        yield return timeSpeed;
+        yield return pointDelay;
         score++;
-        state = true;
+        canScore = true;
 
     }
 }
