@@ -15,7 +15,7 @@ public class PlataformSpawner : MonoBehaviour
 
     int randomPlatform;
 
-    float temp;
+    float firstPlatformX;
     public static float speed = 0.03f;
     public static Vector2 PlatformPosicion = new Vector2(0, 7);
     Vector2 PowerUpPosicion = new Vector2(0, 8);
@@ -53,17 +53,17 @@ public class PlataformSpawner : MonoBehaviour
             
             Instantiate(Plataforms[randomPlatform], PlatformPosicion, new Quaternion(0, 0, 0, 0));
 
-            temp = PlatformPosicion.x;
+            firstPlatformX = PlatformPosicion.x;
 
             randomPlatform = Random.Range(0, Plataforms.Length);
 
-            if ((5.5f - temp) > (5.5 + temp))
+            if ((5.5f - firstPlatformX) > (5.5 + firstPlatformX))
             {
-                PlatformPosicion.x = Random.Range(temp + 5.5f, 5.5f);
+                PlatformPosicion.x = Random.Range(firstPlatformX + 5.5f, 5.5f);
             }
             else
             {
-                PlatformPosicion.x = Random.Range(-5.5f, temp - 5.5f);
+                PlatformPosicion.x = Random.Range(-5.5f, firstPlatformX - 5.5f);
             }
 
 
@@ -73,7 +73,7 @@ public class PlataformSpawner : MonoBehaviour
 
             if (Random.Range(-20, 20) > 0)
             {
-                Instantiate(PowerUps[Mathf.FloorToInt(Random.Range(0, PowerUps.Length))], PowerUpPosicion, new Quaternion(0, 0, 0, 0));
+                Instantiate(PowerUps[Random.Range(0, PowerUps.Length)], PowerUpPosicion, new Quaternion(0, 0, 0, 0));
             }
 
         }

@@ -51,7 +51,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
     }
 
     public class Sprite : Object { }
