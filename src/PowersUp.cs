@@ -13,7 +13,7 @@ public class PowersUp : MonoBehaviour
     }
     void FixedUpdate()
     {
-        speed = PlataformSpawner.speed; ;
+        speed = PlataformSpawner.speed;
         rb2D.MovePosition(new Vector2(rb2D.position.x, rb2D.position.y - speed));
         if (rb2D.position.y <= -6)
         {
