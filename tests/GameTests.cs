@@ -304,7 +304,7 @@ public class GameTests
         Assert.True(Find("Background5").transform.position.y > 9.9f);
     }
 
-    // The end of a match of fewer than four players (issue 4).
+    // The end of a match of fewer than four players.
     [Fact]
     public void TwoPlayerMatchOpensDeadSceneOnceBothFall()
     {
